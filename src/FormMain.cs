@@ -802,7 +802,7 @@ namespace GCEPS
 					}
 					
 					// プリンターがリストに含まれていない場合は先頭を選択する
-					if (0 > m_PrinterList.BinarySearch(folderInfo[1]))
+					if (0 > m_PrinterList.IndexOf(folderInfo[1]))
 					{
 						folderInfo[1] = m_PrinterList[0].ToString();
 					}
