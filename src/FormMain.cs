@@ -1450,6 +1450,9 @@ namespace GCEPS
 
 			// Multi-select lets the loop mark several rows for removal.
 			DataGridViewFolder.MultiSelect = true;
+			// Windows clears the selection when MultiSelect changes, Mono does not: only the rows
+			// selected below may be removed.
+			DataGridViewFolder.ClearSelection();
 
 			// 遅延行削除が発生するのでGCSDKのエラーを記録しておいて、終了後に削除する。
 			// ついでにStatusカラムの正常終了時の初期化もやっておこう。

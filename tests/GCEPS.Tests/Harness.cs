@@ -70,6 +70,38 @@ namespace GCEPS.Tests
 			return path;
 		}
 
+		public static readonly byte[] Png = { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 1, 2, 3 };
+
+		/// <summary>Puts a PNG image into the folder and returns its path.</summary>
+		public static string Image(string folder, string name)
+		{
+			string path = Path.Combine(folder, name);
+			File.WriteAllBytes(path, Png);
+			return path;
+		}
+
+		/// <summary>Settings.ini with a short polling period, the .prn folder and the source-image choice.</summary>
+		public string Settings(PostPrintedSourceImage source, int monitorMs = 200)
+		{
+			string prn = Path.Combine(Dir, "prn");
+			Directory.CreateDirectory(prn);
+			File.WriteAllText("Settings.ini", string.Format("[Monitor]\nMonitorDuration={0}\n[Output]\nOutPrnPath={1}\n[SourceImage]\nDeleteSource={2}\n", monitorMs, prn, (int)source));
+			return prn;
+		}
+
+		/// <summary>Writes FolderSettings.dat with one row per folder as "path,printer,copies".</summary>
+		public static void Rows(params string[] rows)
+		{
+			File.WriteAllText("FolderSettings.dat", string.Join("\r\n", rows.Select(r => r + ",0,")) + "\r\n");
+		}
+
+		/// <summary>Lets the timer pick up the images and waits until the print run has ended.</summary>
+		public void PrintRun()
+		{
+			Pump(() => Main.m_printingState);
+			Pump(() => !Main.m_printingState);
+		}
+
 		public static T Get<T>(object obj, string name)
 		{
 			return (T)obj.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(obj);
