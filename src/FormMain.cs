@@ -807,10 +807,10 @@ namespace GCEPS
 						folderInfo[1] = m_PrinterList[0].ToString();
 					}
 
-					// The folder name is the text after the last backslash, e.g. C:\Work\HotA
+					// The folder name is the text after the last path separator, e.g. C:\Work\HotA
 					// gives HotA. Because COL1 is unique, a second folder also named HotA raises
 					// ConstraintException on Rows.Add.
-					var folderName = folderPath.Substring(folderPath.LastIndexOf('\\') + 1);
+					var folderName = folderPath.Substring(folderPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 					drow = dtbFolder.NewRow();
 					drow["COL1"] = folderName;
 					drow["COL2"] = folderInfo[0];
@@ -1164,8 +1164,8 @@ namespace GCEPS
 			}
 
 			DataRow drow = dtb.NewRow();
-			// Text after the last backslash, used for COL1 and in the messages.
-			var index = FolderName.LastIndexOf('\\');
+			// Text after the last path separator, used for COL1 and in the messages.
+			var index = FolderName.LastIndexOf(Path.DirectorySeparatorChar);
 			var folderName = FolderName.Substring(index + 1);
 
 			try
