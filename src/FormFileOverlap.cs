@@ -33,23 +33,8 @@ namespace GCEPS
 		private void FormFileOverlap_Load(object sender, EventArgs e)
 		{
 			TextBoxFilePath.Text = m_PrnFilePath;
-			CenterOnMainWindow();
+			Location = new Point(m_Left + (m_Width - Width) / 2, m_Top + (m_Height - Height) / 2);
 			ButtonOK.Select();
-		}
-
-		private void CenterOnMainWindow()
-		{
-			if (m_Width <= 0 || m_Height <= 0)
-			{
-				return;
-			}
-			Rectangle area = Screen.FromRectangle(new Rectangle(m_Left, m_Top, m_Width, m_Height)).WorkingArea;
-			int x = m_Left + (m_Width - Width) / 2;
-			int y = m_Top + (m_Height - Height) / 2;
-			x = Math.Max(area.Left, Math.Min(x, area.Right - Width));
-			y = Math.Max(area.Top, Math.Min(y, area.Bottom - Height));
-			StartPosition = FormStartPosition.Manual;
-			Location = new Point(x, y);
 		}
 	}
 }
