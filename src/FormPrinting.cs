@@ -46,10 +46,7 @@ namespace GCEPS
 		/// </summary>
 		public bool SetValue(int in_value)
 		{
-			if (!IsDisposed)
-			{
-				ProgressBarPrint.Value = Math.Min(Math.Max(in_value, ProgressBarPrint.Minimum), ProgressBarPrint.Maximum);
-			}
+			ProgressBarPrint.Value = Math.Min(Math.Max(in_value, ProgressBarPrint.Minimum), ProgressBarPrint.Maximum);
 			return !m_Canceled;
 		}
 
