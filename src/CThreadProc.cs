@@ -600,9 +600,9 @@ namespace GCEPS
 		/// <summary>
 		/// Finishes one job. After a successful print it first deletes the temporary image and
 		/// copies any temporary print file to its final path. If that fails, it reports with the
-		/// cancelled code, moves the source to Error Files with renaming and stops. Success or
-		/// cancel then recycles, deletes or archives the source according to
-		/// m_DeletePrintedSrcImage. Error codes raise a message only when they differ from the code
+		/// cancelled code, moves the source to Error Files with renaming and stops. Success then
+		/// recycles, deletes or archives the source according to m_DeletePrintedSrcImage; a
+		/// cancelled source is always archived in Cancelled Files. Error codes raise a message only when they differ from the code
 		/// already stored on the entry. Some codes also move the source to Error Files, while the
 		/// colour-setting, ICC-profile and not-ready errors leave it in the hot folder.
 		/// </summary>
@@ -649,9 +649,9 @@ namespace GCEPS
 					case GCSDKErrorCode.GCSDK_NO_ERR:
 					case GCSDKErrorCode.GCSDK_USER_CANCELED:
 						{
-							PostPrintedSourceImage deletePrintedSrcImage = this.m_DeletePrintedSrcImage;
-							// Recycle and delete bypass in_MovePrintedFile; only the archive
-							// branch uses it to pick the subfolder.
+							// A cancelled source was never printed, so it is archived and never
+							// recycled or deleted; the archive branch picks the subfolder.
+							PostPrintedSourceImage deletePrintedSrcImage = (AfterPrintMode.FOLDER_CANCEL == in_MovePrintedFile) ? PostPrintedSourceImage.POST_SOURCE_AUTOAPPEND : this.m_DeletePrintedSrcImage;
 							if (deletePrintedSrcImage != PostPrintedSourceImage.POST_SOURCE_TRUSH)
 							{
 								if (deletePrintedSrcImage != PostPrintedSourceImage.POST_SOURCE_DELETE)
@@ -1100,6 +1100,10 @@ namespace GCEPS
 									if (GCSDKErrorCode.GCSDK_USER_CANCELED == gCSDKErrorCode)
 									{
 										afterPrintMode = AfterPrintMode.FOLDER_CANCEL;
+									}
+									else if (GCSDKErrorCode.GCSDK_NO_ERR != gCSDKErrorCode)
+									{
+										afterPrintMode = AfterPrintMode.FOLDER_ERROR;
 									}
 									// Runs before ErrorCode is updated, so post-processing
 									// compares the new result with the previous code when deciding

@@ -876,11 +876,11 @@ namespace GCEPS
 				DataGridViewComboBoxEditingControl dataGridViewComboBoxEditingControl
 					= e.Control as DataGridViewComboBoxEditingControl;
 				dataGridViewComboBoxEditingControl.DropDownStyle = ComboBoxStyle.DropDownList;
-
-				// 再開
-				Timer3Sec.Interval = TIMERINTERVAL;
-				Timer3Sec.Start();
 			}
+
+			// 再開
+			Timer3Sec.Interval = TIMERINTERVAL;
+			Timer3Sec.Start();
 		}
 
 		/// <summary>
@@ -1043,7 +1043,7 @@ namespace GCEPS
 			//保存先のファイル名
 			var enc = Encoding.GetEncoding("Shift_JIS");
 
-			StreamWriter writer;
+			StreamWriter writer = null;
 			try
 			{
 				writer = new StreamWriter(FOLDERSETTINGINIPATH, false, enc);
@@ -1074,6 +1074,10 @@ namespace GCEPS
 			}
 			catch
 			{
+				if (null != writer)
+				{
+					writer.Dispose();
+				}
 				return WriteFolderSettingErrorCode.WRITE_FOLDERSET_UNKNOWN_ERR;
 			}
 
@@ -1560,8 +1564,8 @@ namespace GCEPS
 		/// <summary>
 		/// Each tick stops the timer first so a long scan or a message box cannot re-enter. While
 		/// printing it only rearms. With nothing to print, or after a folder was dropped for its
-		/// .gcr count, it rearms and returns. Otherwise it starts a worker thread and leaves the
-		/// timer stopped until EndThreadProc.
+		/// .gcr count or because it vanished, it rearms and returns. Otherwise it starts a worker
+		/// thread and leaves the timer stopped until EndThreadProc.
 		/// </summary>
 		private void Timer3Sec_Tick(object sender, System.EventArgs e)
 		{
@@ -1587,7 +1591,8 @@ namespace GCEPS
 			}
 
 			if (MonitorHotFolderErrorCode.MONITOR_FOLDER_NO_GCR == monitorRet ||
-				MonitorHotFolderErrorCode.MONITOR_FOLDER_SOME_GCR == monitorRet)
+				MonitorHotFolderErrorCode.MONITOR_FOLDER_SOME_GCR == monitorRet ||
+				MonitorHotFolderErrorCode.MONITOR_FOLDER_FOLDER_WRONG_PATH == monitorRet)
 			{
 				// 再開.
 				Timer3Sec.Interval = TIMERINTERVAL;

@@ -90,27 +90,31 @@ namespace GCEPS.Tests
 		[Fact]
 		public void CancelStopsTheJobAndEveryLaterOne()
 		{
-			using (Harness h = new Harness())
+			// Cancelled sources are archived even when printed ones would be deleted.
+			foreach (PostPrintedSourceImage choice in new[] { PostPrintedSourceImage.POST_SOURCE_OVERWRITE, PostPrintedSourceImage.POST_SOURCE_DELETE })
 			{
-				h.Settings(PostPrintedSourceImage.POST_SOURCE_OVERWRITE);
-				string hot = h.Folder("HotA", "a.gcr");
-				Harness.Rows(hot + ",SC-F2000 Front,1");
-				h.OnForm = f =>
+				using (Harness h = new Harness())
 				{
-					if (!(f is FormPrinting)) return false;
-					Harness.Get<Button>(f, "ButtonCancel").PerformClick();
-					return true;
-				};
-				h.Start();
-				Harness.Image(hot, "a.png");
-				Harness.Image(hot, "b.png");
+					h.Settings(choice);
+					string hot = h.Folder("HotA", "a.gcr");
+					Harness.Rows(hot + ",SC-F2000 Front,1");
+					h.OnForm = f =>
+					{
+						if (!(f is FormPrinting)) return false;
+						Harness.Get<Button>(f, "ButtonCancel").PerformClick();
+						return true;
+					};
+					h.Start();
+					Harness.Image(hot, "a.png");
+					Harness.Image(hot, "b.png");
 
-				h.PrintRun();
+					h.PrintRun();
 
-				Assert.False(File.Exists(Spool("SC-F2000 Front", "a")));
-				Assert.False(File.Exists(Spool("SC-F2000 Front", "b")));
-				Assert.Equal(new[] { "a.png", "b.png" }, Directory.GetFiles(Path.Combine(hot, "Archive", "Cancelled Files")).Select(Path.GetFileName).OrderBy(n => n));
-				Assert.Equal(new[] { "" }, h.Column(5));
+					Assert.False(File.Exists(Spool("SC-F2000 Front", "a")));
+					Assert.False(File.Exists(Spool("SC-F2000 Front", "b")));
+					Assert.Equal(new[] { "a.png", "b.png" }, Directory.GetFiles(Path.Combine(hot, "Archive", "Cancelled Files")).Select(Path.GetFileName).OrderBy(n => n));
+					Assert.Equal(new[] { "" }, h.Column(5));
+				}
 			}
 		}
 
