@@ -601,8 +601,8 @@ namespace GCEPS
 		/// Finishes one job. After a successful print it first deletes the temporary image and
 		/// copies any temporary print file to its final path. If that fails, it reports with the
 		/// cancelled code, moves the source to Error Files with renaming and stops. Success then
-		/// recycles, deletes or archives the source according to m_DeletePrintedSrcImage; a
-		/// cancelled source is always archived in Cancelled Files. Error codes raise a message only when they differ from the code
+		/// recycles, deletes or archives the source according to m_DeletePrintedSrcImage; a cancel
+		/// archives it in Cancelled Files. Error codes raise a message only when they differ from the code
 		/// already stored on the entry. Some codes also move the source to Error Files, while the
 		/// colour-setting, ICC-profile and not-ready errors leave it in the hot folder.
 		/// </summary>
