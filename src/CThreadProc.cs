@@ -60,17 +60,7 @@ namespace GCEPS
 
 		public string m_sPRNSCF2100;
 
-		private CThreadProc.MyEventHandlerBeginPrint MyEventHandlerBeginPrintEvent;
-
-		private CThreadProc.MyEventHandlerSetValue MyEventHandlerSetValueEvent;
-
-		private CThreadProc.MyEventHandlerEndPrint MyEventHandlerEndPrintEvent;
-
-		private CThreadProc.MyEventHandlerDisplayMessage MyEventHandlerDisplayMessageEvent;
-
 		public delegate void MyEventHandlerEndThreadProc();
-
-		private CThreadProc.MyEventHandlerEndThreadProc MyEventHandlerEndThreadProcEvent;
 
 		/// <summary>
 		/// All event handlers run on this control's thread; Invoke makes the worker wait for each
@@ -133,157 +123,19 @@ namespace GCEPS
 		[DllImport("shell32.dll", CharSet=CharSet.Unicode)]
 		internal static extern int SHFileOperation([In] ref  SHFILEOPSTRUCT lpFileOp);
 
-		/// <summary>
-		/// Lock-free add and remove: each accessor snapshots the delegate, builds the combined or
-		/// reduced delegate and publishes it with CompareExchange, retrying if another thread
-		/// changed the field in between. The other four events repeat this pattern.
-		/// </summary>
-		public event CThreadProc.MyEventHandlerBeginPrint myEventBeginPrint
-		{
-			add
-			{
-				CThreadProc.MyEventHandlerBeginPrint myEventHandlerBeginPrint = this.MyEventHandlerBeginPrintEvent;
-				CThreadProc.MyEventHandlerBeginPrint myEventHandlerBeginPrint2 = null;
-				do
-				{
-					myEventHandlerBeginPrint2 = myEventHandlerBeginPrint;
-					CThreadProc.MyEventHandlerBeginPrint value2 = (CThreadProc.MyEventHandlerBeginPrint)Delegate.Combine(myEventHandlerBeginPrint2, value);
-					// CompareExchange returns the value the field held before the call, so the
-					// loop ends only when that value still equals the snapshot the new delegate
-					// was built from.
-					myEventHandlerBeginPrint = System.Threading.Interlocked.CompareExchange<CThreadProc.MyEventHandlerBeginPrint>(ref this.MyEventHandlerBeginPrintEvent, value2, myEventHandlerBeginPrint2);
-				}
-				while ((object)myEventHandlerBeginPrint != myEventHandlerBeginPrint2);
-			}
-			remove
-			{
-				CThreadProc.MyEventHandlerBeginPrint myEventHandlerBeginPrint = this.MyEventHandlerBeginPrintEvent;
-				CThreadProc.MyEventHandlerBeginPrint myEventHandlerBeginPrint2 = null;
-				do
-				{
-					myEventHandlerBeginPrint2 = myEventHandlerBeginPrint;
-					CThreadProc.MyEventHandlerBeginPrint value2 = (CThreadProc.MyEventHandlerBeginPrint)Delegate.Remove(myEventHandlerBeginPrint2, value);
-					myEventHandlerBeginPrint = System.Threading.Interlocked.CompareExchange<CThreadProc.MyEventHandlerBeginPrint>(ref this.MyEventHandlerBeginPrintEvent, value2, myEventHandlerBeginPrint2);
-				}
-				while ((object)myEventHandlerBeginPrint != myEventHandlerBeginPrint2);
-			}
-		}
+		public event CThreadProc.MyEventHandlerBeginPrint myEventBeginPrint;
 
 		/// <summary>
 		/// Raised for each progress step; subscribers return false to stop showing progress for the
 		/// running job.
 		/// </summary>
-		public event CThreadProc.MyEventHandlerSetValue myEventSet
-		{
-			add
-			{
-				CThreadProc.MyEventHandlerSetValue myEventHandlerSetValue = this.MyEventHandlerSetValueEvent;
-				CThreadProc.MyEventHandlerSetValue myEventHandlerSetValue2 = null;
-				do
-				{
-					myEventHandlerSetValue2 = myEventHandlerSetValue;
-					CThreadProc.MyEventHandlerSetValue value2 = (CThreadProc.MyEventHandlerSetValue)Delegate.Combine(myEventHandlerSetValue2, value);
-					myEventHandlerSetValue = System.Threading.Interlocked.CompareExchange<CThreadProc.MyEventHandlerSetValue>(ref this.MyEventHandlerSetValueEvent, value2, myEventHandlerSetValue2);
-				}
-				while ((object)myEventHandlerSetValue != myEventHandlerSetValue2);
-			}
-			remove
-			{
-				CThreadProc.MyEventHandlerSetValue myEventHandlerSetValue = this.MyEventHandlerSetValueEvent;
-				CThreadProc.MyEventHandlerSetValue myEventHandlerSetValue2 = null;
-				do
-				{
-					myEventHandlerSetValue2 = myEventHandlerSetValue;
-					CThreadProc.MyEventHandlerSetValue value2 = (CThreadProc.MyEventHandlerSetValue)Delegate.Remove(myEventHandlerSetValue2, value);
-					myEventHandlerSetValue = System.Threading.Interlocked.CompareExchange<CThreadProc.MyEventHandlerSetValue>(ref this.MyEventHandlerSetValueEvent, value2, myEventHandlerSetValue2);
-				}
-				while ((object)myEventHandlerSetValue != myEventHandlerSetValue2);
-			}
-		}
+		public event CThreadProc.MyEventHandlerSetValue myEventSet;
 
-		public event CThreadProc.MyEventHandlerEndPrint myEventEndPrint
-		{
-			add
-			{
-				CThreadProc.MyEventHandlerEndPrint myEventHandlerEndPrint = this.MyEventHandlerEndPrintEvent;
-				CThreadProc.MyEventHandlerEndPrint myEventHandlerEndPrint2 = null;
-				do
-				{
-					myEventHandlerEndPrint2 = myEventHandlerEndPrint;
-					CThreadProc.MyEventHandlerEndPrint value2 = (CThreadProc.MyEventHandlerEndPrint)Delegate.Combine(myEventHandlerEndPrint2, value);
-					myEventHandlerEndPrint = System.Threading.Interlocked.CompareExchange<CThreadProc.MyEventHandlerEndPrint>(ref this.MyEventHandlerEndPrintEvent, value2, myEventHandlerEndPrint2);
-				}
-				while ((object)myEventHandlerEndPrint != myEventHandlerEndPrint2);
-			}
-			remove
-			{
-				CThreadProc.MyEventHandlerEndPrint myEventHandlerEndPrint = this.MyEventHandlerEndPrintEvent;
-				CThreadProc.MyEventHandlerEndPrint myEventHandlerEndPrint2 = null;
-				do
-				{
-					myEventHandlerEndPrint2 = myEventHandlerEndPrint;
-					CThreadProc.MyEventHandlerEndPrint value2 = (CThreadProc.MyEventHandlerEndPrint)Delegate.Remove(myEventHandlerEndPrint2, value);
-					myEventHandlerEndPrint = System.Threading.Interlocked.CompareExchange<CThreadProc.MyEventHandlerEndPrint>(ref this.MyEventHandlerEndPrintEvent, value2, myEventHandlerEndPrint2);
-				}
-				while ((object)myEventHandlerEndPrint != myEventHandlerEndPrint2);
-			}
-		}
+		public event CThreadProc.MyEventHandlerEndPrint myEventEndPrint;
 
-		public event CThreadProc.MyEventHandlerDisplayMessage myEventDisplayMessage
-		{
-			add
-			{
-				CThreadProc.MyEventHandlerDisplayMessage myEventHandlerDisplayMessage = this.MyEventHandlerDisplayMessageEvent;
-				CThreadProc.MyEventHandlerDisplayMessage myEventHandlerDisplayMessage2 = null;
-				do
-				{
-					myEventHandlerDisplayMessage2 = myEventHandlerDisplayMessage;
-					CThreadProc.MyEventHandlerDisplayMessage value2 = (CThreadProc.MyEventHandlerDisplayMessage)Delegate.Combine(myEventHandlerDisplayMessage2, value);
-					myEventHandlerDisplayMessage = System.Threading.Interlocked.CompareExchange<CThreadProc.MyEventHandlerDisplayMessage>(ref this.MyEventHandlerDisplayMessageEvent, value2, myEventHandlerDisplayMessage2);
-				}
-				while ((object)myEventHandlerDisplayMessage != myEventHandlerDisplayMessage2);
-			}
-			remove
-			{
-				CThreadProc.MyEventHandlerDisplayMessage myEventHandlerDisplayMessage = this.MyEventHandlerDisplayMessageEvent;
-				CThreadProc.MyEventHandlerDisplayMessage myEventHandlerDisplayMessage2 = null;
-				do
-				{
-					myEventHandlerDisplayMessage2 = myEventHandlerDisplayMessage;
-					CThreadProc.MyEventHandlerDisplayMessage value2 = (CThreadProc.MyEventHandlerDisplayMessage)Delegate.Remove(myEventHandlerDisplayMessage2, value);
-					myEventHandlerDisplayMessage = System.Threading.Interlocked.CompareExchange<CThreadProc.MyEventHandlerDisplayMessage>(ref this.MyEventHandlerDisplayMessageEvent, value2, myEventHandlerDisplayMessage2);
-				}
-				while ((object)myEventHandlerDisplayMessage != myEventHandlerDisplayMessage2);
-			}
-		}
+		public event CThreadProc.MyEventHandlerDisplayMessage myEventDisplayMessage;
 
-		public event CThreadProc.MyEventHandlerEndThreadProc myEventEndThreadProc
-		{
-			add
-			{
-				CThreadProc.MyEventHandlerEndThreadProc myEventHandlerEndThreadProc = this.MyEventHandlerEndThreadProcEvent;
-				CThreadProc.MyEventHandlerEndThreadProc myEventHandlerEndThreadProc2 = null;
-				do
-				{
-					myEventHandlerEndThreadProc2 = myEventHandlerEndThreadProc;
-					CThreadProc.MyEventHandlerEndThreadProc value2 = (CThreadProc.MyEventHandlerEndThreadProc)Delegate.Combine(myEventHandlerEndThreadProc2, value);
-					myEventHandlerEndThreadProc = System.Threading.Interlocked.CompareExchange<CThreadProc.MyEventHandlerEndThreadProc>(ref this.MyEventHandlerEndThreadProcEvent, value2, myEventHandlerEndThreadProc2);
-				}
-				while ((object)myEventHandlerEndThreadProc != myEventHandlerEndThreadProc2);
-			}
-			remove
-			{
-				CThreadProc.MyEventHandlerEndThreadProc myEventHandlerEndThreadProc = this.MyEventHandlerEndThreadProcEvent;
-				CThreadProc.MyEventHandlerEndThreadProc myEventHandlerEndThreadProc2 = null;
-				do
-				{
-					myEventHandlerEndThreadProc2 = myEventHandlerEndThreadProc;
-					CThreadProc.MyEventHandlerEndThreadProc value2 = (CThreadProc.MyEventHandlerEndThreadProc)Delegate.Remove(myEventHandlerEndThreadProc2, value);
-					myEventHandlerEndThreadProc = System.Threading.Interlocked.CompareExchange<CThreadProc.MyEventHandlerEndThreadProc>(ref this.MyEventHandlerEndThreadProcEvent, value2, myEventHandlerEndThreadProc2);
-				}
-				while ((object)myEventHandlerEndThreadProc != myEventHandlerEndThreadProc2);
-			}
-		}
+		public event CThreadProc.MyEventHandlerEndThreadProc myEventEndThreadProc;
 
 		/// <summary>
 		/// Temporary copy of the current image; cleared at the start of every job and deleted after
@@ -357,7 +209,7 @@ namespace GCEPS
 				this.m_NowPrintingFileName
 			};
 			// Uses m_NowPrintingFileName, which ThreadProcPrint sets before calling DoPrint.
-			this.m_FormMainControl.Invoke(this.MyEventHandlerBeginPrintEvent, args);
+			this.m_FormMainControl.Invoke(this.myEventBeginPrint, args);
 		}
 
 		private bool SetValue(int percent)
@@ -367,14 +219,14 @@ namespace GCEPS
 				percent
 			};
 			// The handler's bool result is unboxed and returned to CallbackProgress.
-			return (bool)this.m_FormMainControl.Invoke(this.MyEventHandlerSetValueEvent, args);
+			return (bool)this.m_FormMainControl.Invoke(this.myEventSet, args);
 		}
 
 		private void EndPrint()
 		{
 			// Can run twice per job, once from CallbackProgress at completion and again from
 			// ThreadProcPrint after DoPrint returns, so the handler must tolerate repeats.
-			this.m_FormMainControl.Invoke(this.MyEventHandlerEndPrintEvent, new object[0]);
+			this.m_FormMainControl.Invoke(this.myEventEndPrint, new object[0]);
 		}
 
 		private void DisplayMessage(GCSDKErrorCode in_printResult, string in_HotFolderPath, string in_PrinterName, string in_ImageFileName)
@@ -386,7 +238,7 @@ namespace GCEPS
 				in_PrinterName,
 				in_ImageFileName
 			};
-			this.m_FormMainControl.Invoke(this.MyEventHandlerDisplayMessageEvent, args);
+			this.m_FormMainControl.Invoke(this.myEventDisplayMessage, args);
 		}
 
 		/// <summary>
@@ -1123,7 +975,7 @@ namespace GCEPS
 							// Any failure reports an unknown error, signals the end of the run,
 							// asks the application to exit and leaves the loop with i below Count.
 							this.DisplayMessage(GCSDKErrorCode.GCSDK_ERR_UNKNOWN, printData.HotFolderPath, printData.PrinterName, printData.ImageFileName);
-							this.m_FormMainControl.Invoke(this.MyEventHandlerEndThreadProcEvent);
+							this.m_FormMainControl.Invoke(this.myEventEndThreadProc);
 							Application.Exit();
 							break;
 						}
@@ -1134,7 +986,7 @@ namespace GCEPS
 			// already signalled it after a break.
 			if (i >= this.m_printDataList.Count)
 			{
-				this.m_FormMainControl.Invoke(this.MyEventHandlerEndThreadProcEvent);
+				this.m_FormMainControl.Invoke(this.myEventEndThreadProc);
 			}
 		}
 	}
