@@ -100,7 +100,7 @@ namespace GCEPS
 			return printerList;
 		}
 
-		public GCSDKErrorCode IsAbailableGCRDevice(string in_gcrFilePath, string in_driverName, ref bool out_available)
+		public GCSDKErrorCode IsAvailableGCRDevice(string in_gcrFilePath, string in_driverName, ref bool out_available)
 		{
 			int available;
 			GCSDKErrorCode result = (GCSDKErrorCode)GCSDK_IsAvailableGCRDevice(in_gcrFilePath, in_driverName, out available);

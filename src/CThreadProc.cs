@@ -11,10 +11,8 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using System.Management;
 using System.IO;
 using System.Windows.Forms;
-using System.Runtime.CompilerServices;
 
 namespace GCEPS
 {
@@ -42,7 +40,7 @@ namespace GCEPS
 		/// The handler's return value becomes CallbackProgress's result, so returning false from
 		/// the UI side ends the progress display for the current job.
 		/// </summary>
-		public delegate bool MyEventHandlerSetValue(int a);
+		public delegate bool MyEventHandlerSetValue(int percent);
 
 		/// <summary>
 		/// Used as the default driver name for the combination check, and as the printer name sent
@@ -185,14 +183,12 @@ namespace GCEPS
 			}
 			else if (in_progress >= in_total)
 			{
-				int percent = in_progress;
-				this.SetValue(percent);
+				this.SetValue(in_progress);
 				this.EndPrint();
 			}
 			else
 			{
-				int percent = in_progress;
-				result = this.SetValue(percent);
+				result = this.SetValue(in_progress);
 				if (!result)
 				{
 					this.EndPrint();
@@ -251,7 +247,6 @@ namespace GCEPS
 		/// </summary>
 		private int SetStatusPrint(AfterPrintMode in_MovePrintedFile, GCSDKErrorCode in_printResult, CPrintData in_printData, int StartIdx)
 		{
-			int result = 0;
 			if (AfterPrintMode.FOLDER_CANCEL == in_MovePrintedFile)
 			{
 				for (int i = StartIdx; i < this.m_printDataList.Count; i++)
@@ -264,25 +259,25 @@ namespace GCEPS
 			}
 			else if (in_printResult == GCSDKErrorCode.GCSDK_NO_ERR || in_printResult == GCSDKErrorCode.GCSDK_IMAGE_NOT_SUPPORTED)
 			{
-				CPrintData cPrintData2 = this.m_printDataList[StartIdx];
-				cPrintData2.FilesStatus = AfterPrintMode.FOLDER_COMPLETED;
-				cPrintData2.ErrorCode = in_printResult;
-				this.m_printDataList[StartIdx] = cPrintData2;
+				CPrintData cPrintData = this.m_printDataList[StartIdx];
+				cPrintData.FilesStatus = AfterPrintMode.FOLDER_COMPLETED;
+				cPrintData.ErrorCode = in_printResult;
+				this.m_printDataList[StartIdx] = cPrintData;
 			}
 			else
 			{
 				for (int i = StartIdx; i < this.m_printDataList.Count; i++)
 				{
-					CPrintData cPrintData3 = this.m_printDataList[i];
-					if (cPrintData3.HotFolderPath == in_printData.HotFolderPath)
+					CPrintData cPrintData = this.m_printDataList[i];
+					if (cPrintData.HotFolderPath == in_printData.HotFolderPath)
 					{
-						cPrintData3.FilesStatus = in_MovePrintedFile;
-						cPrintData3.ErrorCode = in_printResult;
-						this.m_printDataList[i] = cPrintData3;
+						cPrintData.FilesStatus = in_MovePrintedFile;
+						cPrintData.ErrorCode = in_printResult;
+						this.m_printDataList[i] = cPrintData;
 					}
 				}
 			}
-			return result;
+			return 0;
 		}
 
 		/// <summary>
@@ -302,23 +297,23 @@ namespace GCEPS
 			{
 				try
 				{
-					string text = io_renamePath;
-					int num = 0;
-					string extension = Path.GetExtension(text);
-					string text2 = string.Empty;
-					string text3 = string.Empty;
-					int num2 = text.LastIndexOf('.');
+					string path = io_renamePath;
+					int counter = 0;
+					string extension = Path.GetExtension(path);
+					string baseName = string.Empty;
+					string counterText = string.Empty;
+					int dotIndex = path.LastIndexOf('.');
 					// A suffix is recognised only as an underscore followed by exactly three
 					// digits just before the last dot.
-					if (text.Substring(num2 - 4, 1) == "_")
+					if (path.Substring(dotIndex - 4, 1) == "_")
 					{
-						text2 = text.Substring(0, num2 - 4);
-						text3 = text.Substring(num2 - 4 + 1, 3);
-						for (int i = 0; i < 3; i++)
+						baseName = path.Substring(0, dotIndex - 4);
+						counterText = path.Substring(dotIndex - 4 + 1, PRINTED_SOURCE_ADD_ID_LENGTH);
+						for (int i = 0; i < PRINTED_SOURCE_ADD_ID_LENGTH; i++)
 						{
-							if (!char.IsNumber(text3[i]))
+							if (!char.IsNumber(counterText[i]))
 							{
-								io_renamePath = text.Insert(num2, "_001");
+								io_renamePath = path.Insert(dotIndex, "_001");
 								result = false;
 								return result;
 							}
@@ -326,25 +321,24 @@ namespace GCEPS
 					}
 					else
 					{
-						io_renamePath = text.Insert(num2, "_001");
+						io_renamePath = path.Insert(dotIndex, "_001");
 						result = false;
 						return result;
 					}
 					// Only digits reach this point, so the parse yields the counter value between
 					// 0 and 999.
-					int.TryParse(text3, out num);
-					if (num >= 999)
+					int.TryParse(counterText, out counter);
+					if (counter >= 999)
 					{
-						io_renamePath = text.Insert(num2, "_001");
+						io_renamePath = path.Insert(dotIndex, "_001");
 						result = false;
 					}
 					else
 					{
-						num++;
+						counter++;
 						// D3 keeps the counter three digits wide, so a counter of 7 becomes _007.
-						string text4 = "_" + string.Format("{0:D3}", num);
-						io_renamePath = string.Empty;
-						io_renamePath = text2 + text4 + extension;
+						string counterSuffix = "_" + string.Format("{0:D3}", counter);
+						io_renamePath = baseName + counterSuffix + extension;
 						result = false;
 					}
 				}
@@ -364,75 +358,73 @@ namespace GCEPS
 		/// path that is too long optionally raises a message and deletes the source image; any
 		/// other failure is rethrown as a plain Exception.
 		/// </summary>
-		private void MovePrintedFile(AfterPrintMode in_printSucceed, CPrintData in_printData, PostPrintedSourceImage in_restType, bool bDispMsg)
+		private void MovePrintedFile(AfterPrintMode in_MovePrintedFile, CPrintData in_printData, PostPrintedSourceImage in_restType, bool bDispMsg)
 		{
-			string text = in_printData.HotFolderPath;
+			string destPath = in_printData.HotFolderPath;
 			string imageFilePath = in_printData.ImageFilePath;
 			try
 			{
-				text += "\\Archive";
-				if (!Directory.Exists(text))
+				destPath += "\\Archive";
+				if (!Directory.Exists(destPath))
 				{
 					try
 					{
-						Directory.CreateDirectory(text);
+						Directory.CreateDirectory(destPath);
 						// Copies the hot folder's access rules onto the new folder.
 						System.Security.AccessControl.DirectorySecurity accessControl = Directory.GetAccessControl(in_printData.HotFolderPath);
-						Directory.SetAccessControl(text, accessControl);
+						Directory.SetAccessControl(destPath, accessControl);
 					}
 					catch
 					{
 					}
 				}
-				AfterPrintMode afterPrintMode = in_printSucceed;
 				// Completed goes to Completed Files, Cancel to Cancelled Files, and every other
 				// mode, including offline and error, to Error Files.
-				if (afterPrintMode != AfterPrintMode.FOLDER_COMPLETED)
+				if (in_MovePrintedFile != AfterPrintMode.FOLDER_COMPLETED)
 				{
-					if (afterPrintMode != AfterPrintMode.FOLDER_CANCEL)
+					if (in_MovePrintedFile != AfterPrintMode.FOLDER_CANCEL)
 					{
-						text += "\\Error Files";
+						destPath += "\\Error Files";
 					}
 					else
 					{
-						text += "\\Cancelled Files";
+						destPath += "\\Cancelled Files";
 					}
 				}
 				else
 				{
-					text += "\\Completed Files";
+					destPath += "\\Completed Files";
 				}
-				if (!Directory.Exists(text))
+				if (!Directory.Exists(destPath))
 				{
 					try
 					{
-						Directory.CreateDirectory(text);
-						System.Security.AccessControl.DirectorySecurity accessControl2 = Directory.GetAccessControl(in_printData.HotFolderPath);
-						Directory.SetAccessControl(text, accessControl2);
+						Directory.CreateDirectory(destPath);
+						System.Security.AccessControl.DirectorySecurity accessControl = Directory.GetAccessControl(in_printData.HotFolderPath);
+						Directory.SetAccessControl(destPath, accessControl);
 					}
 					catch
 					{
 					}
 				}
-				text += "\\";
-				text += in_printData.ImageFileName;
-				if (File.Exists(text))
+				destPath += "\\";
+				destPath += in_printData.ImageFileName;
+				if (File.Exists(destPath))
 				{
-					PostPrintedSourceImage postPrintedSourceImage = in_restType;
-					if (postPrintedSourceImage != PostPrintedSourceImage.POST_SOURCE_OVERWRITE)
+					if (in_restType != PostPrintedSourceImage.POST_SOURCE_OVERWRITE)
 					{
 						// Loops with an empty body until NamedUniqueFilePath reports that the
 						// rewritten path is unused.
-						while (!this.NamedUniqueFilePath(ref text))
+						while (!this.NamedUniqueFilePath(ref destPath))
 						{
 						}
 					}
 					else
 					{
-						File.Delete(text);
+						File.Delete(destPath);
 					}
 				}
-				File.Move(imageFilePath, text);
+				File.Move(imageFilePath, destPath);
 			}
 			catch (PathTooLongException)
 			{
@@ -495,8 +487,7 @@ namespace GCEPS
 						this.m_strPrnTmpPath = string.Empty;
 					}
 				}
-				GCSDKErrorCode gCSDKErrorCode = in_printResult;
-				switch (gCSDKErrorCode)
+				switch (in_printResult)
 				{
 					case GCSDKErrorCode.GCSDK_NO_ERR:
 					case GCSDKErrorCode.GCSDK_USER_CANCELED:
@@ -609,8 +600,7 @@ namespace GCEPS
 					shfileopstruct.fAnyOperationsAborted = true;
 					shfileopstruct.hNameMappings = IntPtr.Zero;
 					shfileopstruct.lpszProgressTitle = null;
-					int num = CThreadProc.SHFileOperation(ref shfileopstruct);
-					if (num != 0)
+					if (CThreadProc.SHFileOperation(ref shfileopstruct) != 0)
 					{
 						return APP_EXIT_ERROR_CODE.APP_EXIT_SYSTEM_ERROR;
 					}
@@ -678,14 +668,14 @@ namespace GCEPS
 		/// returns PREPRINT_NOT_ERR when it can and PREPRINT_PRINTER_ERR when it cannot. Any SDK
 		/// error throws, which ends the whole run in ThreadProcPrint.
 		/// </summary>
-		private static PrePrintErrorCode CombinationCheck(int in_index, CPrintData in_TargetFolder, string in_ChackPrinterName)
+		private static PrePrintErrorCode CombinationCheck(int in_index, CPrintData in_TargetFolder, string in_DriverName)
 		{
 			CGCSDKWrapper cgcsdkwrapper = new CGCSDKWrapper();
-			bool flag = false;
-			GCSDKErrorCode gCSDKErrorCode = cgcsdkwrapper.IsAbailableGCRDevice(in_TargetFolder.GcrFilePath, in_ChackPrinterName, ref flag);
-			if (gCSDKErrorCode == GCSDKErrorCode.GCSDK_NO_ERR)
+			bool available = false;
+			GCSDKErrorCode result = cgcsdkwrapper.IsAvailableGCRDevice(in_TargetFolder.GcrFilePath, in_DriverName, ref available);
+			if (result == GCSDKErrorCode.GCSDK_NO_ERR)
 			{
-				if (flag)
+				if (available)
 				{
 					return PrePrintErrorCode.PREPRINT_NOT_ERR;
 				}
@@ -770,13 +760,13 @@ namespace GCEPS
 		private PrePrintErrorCode OutputToPrinter(int in_index, CPrintData in_TargetFolder, string in_PrinterName)
 		{
 			CGCSDKWrapper cgcsdkwrapper = new CGCSDKWrapper();
-			int num = 0;
-			GCSDKErrorCode gCSDKErrorCode = cgcsdkwrapper.GetPrinterStatus(in_PrinterName, ref num);
-			if (gCSDKErrorCode == GCSDKErrorCode.GCSDK_NO_ERR)
+			int status = 0;
+			GCSDKErrorCode result = cgcsdkwrapper.GetPrinterStatus(in_PrinterName, ref status);
+			if (result == GCSDKErrorCode.GCSDK_NO_ERR)
 			{
-				if (4 != num && 16 > num)
+				if (4 != status && 16 > status)
 				{
-					if (-1 == num)
+					if (-1 == status)
 					{
 						return PrePrintErrorCode.PREPRINT_PRINTER_OFFLINE;
 					}
@@ -799,7 +789,7 @@ namespace GCEPS
 		{
 			CGCSDKWrapper cgcsdkwrapper = new CGCSDKWrapper();
 			PrePrintErrorCode prePrintErrorCode = PrePrintErrorCode.PREPRINT_NOT_ERR;
-			GCSDKErrorCode gCSDKErrorCode = GCSDKErrorCode.GCSDK_NO_ERR;
+			GCSDKErrorCode printResult = GCSDKErrorCode.GCSDK_NO_ERR;
 			AfterPrintMode afterPrintMode = AfterPrintMode.FOLDER_COMPLETED;
 			// Declared outside the loop so the check after it can tell a full pass from the break
 			// in the catch block.
@@ -818,22 +808,22 @@ namespace GCEPS
 				}
 				else
 				{
-					bool flag = false;
+					bool pathTooLong = false;
 					// Example: a 260-character image path is rejected here, while a 259-character
 					// one moves on to the directory-length check.
 					if (printData.ImageFilePath.Length >= MAX_FULLPATH || printData.GcrFilePath.Length >= MAX_FULLPATH)
 					{
-						flag = true;
+						pathTooLong = true;
 					}
 					else
 					{
 						string directoryName = Path.GetDirectoryName(printData.ImageFilePath);
 						if (directoryName.Length >= MAX_PATH)
 						{
-							flag = true;
+							pathTooLong = true;
 						}
 					}
-					if (flag)
+					if (pathTooLong)
 					{
 						if (GCSDKErrorCode.GCEPS_FILE_RDWR_ERR != printData.ErrorCode)
 						{
@@ -846,9 +836,9 @@ namespace GCEPS
 					}
 					else
 					{
-						// text is the printer name given to the SDK; for the two file-output names
-						// it is replaced by the matching driver constant.
-						string text = printData.PrinterName;
+						// The printer name given to the SDK; for the two file-output names it is
+						// replaced by the matching driver constant.
+						string sdkPrinterName = printData.PrinterName;
 						string driverName = CThreadProc.PRINTERSCF2000;
 						string inPutPrnPath = string.Empty;
 						foreach (CPrintInfo current in this.m_InstallListInfoRet)
@@ -860,11 +850,11 @@ namespace GCEPS
 						}
 						if (printData.PrinterName == this.m_sPRNSCF2000)
 						{
-							text = CThreadProc.PRINTERSCF2000;
+							sdkPrinterName = CThreadProc.PRINTERSCF2000;
 						}
 						else if (printData.PrinterName == this.m_sPRNSCF2100)
 						{
-							text = CThreadProc.PRINTERSCF2100;
+							sdkPrinterName = CThreadProc.PRINTERSCF2100;
 						}
 						try
 						{
@@ -904,7 +894,7 @@ namespace GCEPS
 									}
 									else
 									{
-										prePrintErrorCode = this.OutputToPrinter(i, printData, text);
+										prePrintErrorCode = this.OutputToPrinter(i, printData, sdkPrinterName);
 										if (PrePrintErrorCode.PREPRINT_PRINTER_OFFLINE == prePrintErrorCode)
 										{
 											if (GCSDKErrorCode.GCEPS_PRINT_OFFLINE != printData.ErrorCode)
@@ -940,33 +930,33 @@ namespace GCEPS
 									gceprintParam.prnFilePath = inPutPrnPath;
 									gceprintParam.jobName = printData.JobName;
 									gceprintParam.copies = printData.Copies;
-									gceprintParam.printerName = text;
+									gceprintParam.printerName = sdkPrinterName;
 									gceprintParam.imageFilePath = this.m_strImageTmpPath;
 									gceprintParam.gcrFilePath = printData.GcrFilePath;
 									gceprintParam.refCon = IntPtr.Zero;
 									CGCSDKWrapper.callbackProgressdelegate callbackProgress = new CGCSDKWrapper.callbackProgressdelegate(this.CallbackProgress);
 									gceprintParam.callbackFnc = callbackProgress;
-									gCSDKErrorCode = cgcsdkwrapper.DoPrint(gceprintParam);
+									printResult = cgcsdkwrapper.DoPrint(gceprintParam);
 									// A user cancel makes the source go to Cancelled Files and,
 									// through SetStatusPrint, cancels every remaining job.
-									if (GCSDKErrorCode.GCSDK_USER_CANCELED == gCSDKErrorCode)
+									if (GCSDKErrorCode.GCSDK_USER_CANCELED == printResult)
 									{
 										afterPrintMode = AfterPrintMode.FOLDER_CANCEL;
 									}
-									else if (GCSDKErrorCode.GCSDK_NO_ERR != gCSDKErrorCode)
+									else if (GCSDKErrorCode.GCSDK_NO_ERR != printResult)
 									{
 										afterPrintMode = AfterPrintMode.FOLDER_ERROR;
 									}
 									// Runs before ErrorCode is updated, so post-processing
 									// compares the new result with the previous code when deciding
 									// whether to show a message.
-									this.PostProcessingAfterOutput(afterPrintMode, gCSDKErrorCode, printData);
-									printData.ErrorCode = gCSDKErrorCode;
+									this.PostProcessingAfterOutput(afterPrintMode, printResult, printData);
+									printData.ErrorCode = printResult;
 									this.m_printDataList[i] = printData;
 									this.EndPrint();
 									// Runs after post-processing, so an entry's status is set only
 									// once its source file has been handled.
-									this.SetStatusPrint(afterPrintMode, gCSDKErrorCode, printData, i);
+									this.SetStatusPrint(afterPrintMode, printResult, printData, i);
 								}
 							}
 						}
