@@ -107,7 +107,7 @@ namespace GCEPS
 		public static string		sPrinterNameCaption								= null;
 		public static string		sCopiesCaption									= null;
 		public static string		sStatusCaption									= null;
-		public static string		sErrorDiaplay									= null;
+		public static string		sErrorDisplay									= null;
 		public static string		sAddFolderDlgTitle								= null;
 		public static string		sImageFileNameCaption							= null;
 
@@ -118,7 +118,7 @@ namespace GCEPS
 		/// </summary>
 		public string		sPRNSCF2000											= null;
 		public string		sPRNSCF2100											= null;
-		public string		sNo_claves_err										= null;
+		public string		sNo_garmentcreator_err										= null;
 		public string		sNo_printer_err										= null;
 		public string		sUnexpected_err										= null;
 		public string		sPrinterlist_err									= null;
@@ -329,9 +329,9 @@ namespace GCEPS
 			sCopiesCaption = rm.GetString("CopiesCaption");
 			sStatusCaption = rm.GetString("StatusCaption");
 			sAddFolderDlgTitle = rm.GetString("AddFolderDlgTitle");
-			sErrorDiaplay = rm.GetString("ErrorDiaplay");
+			sErrorDisplay = rm.GetString("ErrorDisplay");
 			sImageFileNameCaption = rm.GetString("ImageFileNameCaption");
-			sNo_claves_err = rm.GetString("No_claves_err");
+			sNo_garmentcreator_err = rm.GetString("No_garmentcreator_err");
 			sNo_printer_err = rm.GetString("No_printer_err");
 			sUnexpected_err = rm.GetString("Unexpected_err");
 			sPrinterlist_err = rm.GetString("Printerlist_err");
@@ -369,7 +369,7 @@ namespace GCEPS
 			// ガメクリがインストールされているかどうかチェック
 			if (false == gcsdk.GetExistsGarmentCreator())
 			{
-				Display_NO_CLAVES_ERR();
+				Display_NO_GARMENTCREATOR_ERR();
 				this.Close();
 				return;
 			}
@@ -386,7 +386,7 @@ namespace GCEPS
 			m_PrinterList.Clear();
 			// The SDK list replaces the cleared one; both it and the WMI list are sorted so
 			// CheckPrinterList can compare them position by position.
-			m_PrinterList = (ArrayList)gcsdk.GetPrinterList();
+			m_PrinterList = gcsdk.GetPrinterList();
 			m_PrinterList.Sort();
 
 			// インストールされているプリンタリストのフルパスを取得
@@ -896,17 +896,17 @@ namespace GCEPS
 			string itemText = e.Index > -1 ? comboBox.Items[e.Index].ToString() : comboBox.Text;
 			Font font = new Font(itemText, 8);
 			Brush foreColorBrush = new SolidBrush(e.ForeColor);
-			float lineHeightComensation;
+			float lineHeightCompensation;
 			Rectangle rc = e.Bounds;
 			// Half the spare height goes above the text, e.g. a 13-pixel row with 11-pixel text
 			// gives an offset of 1.
-			lineHeightComensation = (rc.Height - e.Graphics.MeasureString(itemText, font).Height) / 2;
+			lineHeightCompensation = (rc.Height - e.Graphics.MeasureString(itemText, font).Height) / 2;
 			e.Graphics.DrawString(itemText, font, foreColorBrush,
 				e.Bounds.X,
-				e.Bounds.Y + lineHeightComensation);
+				e.Bounds.Y + lineHeightCompensation);
 			e.Graphics.DrawLine(Pens.Silver,
 				e.Bounds.X,
-				(this.m_ComboBoxSeparator - 0) * e.Bounds.Height,
+				this.m_ComboBoxSeparator * e.Bounds.Height,
 				e.Bounds.X + e.Bounds.Width,
 				this.m_ComboBoxSeparator * e.Bounds.Height);
 			font.Dispose();
@@ -929,7 +929,7 @@ namespace GCEPS
 
 			dlg.m_MonitorDuration = m_MonitorDuration;
 			dlg.m_OutPutPrnPath = m_OutPutPrnPath;
-			dlg.m_DeletePrintedSrcImage = (PostPrintedSourceImage)(int)m_DeletePrintedSrcImage;
+			dlg.m_DeletePrintedSrcImage = (PostPrintedSourceImage)m_DeletePrintedSrcImage;
 			dlg.ShowDialog(this);
 
 			if (DialogResult.OK == dlg.DialogResult)
@@ -1472,7 +1472,7 @@ namespace GCEPS
 				// エラーの場合
 				if (GCSDKErrorCode.GCSDK_NO_ERR != pdata.ErrorCode)
 				{
-					dtbFolder.Rows[pdata.UIIndex][5] = sErrorDiaplay;
+					dtbFolder.Rows[pdata.UIIndex][5] = sErrorDisplay;
 					
 					if (GCSDKErrorCode.GCEPS_PRINT_OFFLINE == pdata.ErrorCode)
 					{
@@ -2042,13 +2042,13 @@ namespace GCEPS
             switch (m.Msg)
             {
                 //非クライアント領域でマウスの左ボタンが押された
-                case (int)0xA1:
+                case 0xA1:
                     //編集を確定する
                     this.DataGridViewFolder_EndEdit(null);
                     break;
 
                 //マウスの左ボタンが押された
-                case (int)0x201:
+                case 0x201:
                     //編集を確定する
                     this.DataGridViewFolder_EndEdit(null);
                     break;
@@ -2065,9 +2065,9 @@ namespace GCEPS
         /// Each helper pairs a resource string with the fixed caption msgCaption; helpers that take
         /// a path or printer name add labelled lines below the text.
         /// </summary>
-        public DialogResult Display_NO_CLAVES_ERR()
+        public DialogResult Display_NO_GARMENTCREATOR_ERR()
 		{
-			return MessageBox.Show(sNo_claves_err + "\n", msgCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+			return MessageBox.Show(sNo_garmentcreator_err + "\n", msgCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 		}
 		public DialogResult Display_NO_PRINTER_ERR()
 		{
