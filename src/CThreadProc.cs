@@ -358,7 +358,7 @@ namespace GCEPS
 		/// path that is too long optionally raises a message and deletes the source image; any
 		/// other failure is rethrown as a plain Exception.
 		/// </summary>
-		private void MovePrintedFile(AfterPrintMode in_MovePrintedFile, CPrintData in_printData, PostPrintedSourceImage in_restType, bool bDispMsg)
+		private void MovePrintedFile(AfterPrintMode in_MovePrintedFile, CPrintData in_printData, PostPrintedSourceImage in_DeletePrintedSrcImage, bool bDispMsg)
 		{
 			string destPath = in_printData.HotFolderPath;
 			string imageFilePath = in_printData.ImageFilePath;
@@ -411,7 +411,7 @@ namespace GCEPS
 				destPath += in_printData.ImageFileName;
 				if (File.Exists(destPath))
 				{
-					if (in_restType != PostPrintedSourceImage.POST_SOURCE_OVERWRITE)
+					if (in_DeletePrintedSrcImage != PostPrintedSourceImage.POST_SOURCE_OVERWRITE)
 					{
 						// Loops with an empty body until NamedUniqueFilePath reports that the
 						// rewritten path is unused.
@@ -668,11 +668,11 @@ namespace GCEPS
 		/// returns PREPRINT_NOT_ERR when it can and PREPRINT_PRINTER_ERR when it cannot. Any SDK
 		/// error throws, which ends the whole run in ThreadProcPrint.
 		/// </summary>
-		private static PrePrintErrorCode CombinationCheck(int in_index, CPrintData in_TargetFolder, string in_DriverName)
+		private static PrePrintErrorCode CombinationCheck(int in_index, CPrintData in_printData, string in_DriverName)
 		{
 			CGCSDKWrapper cgcsdkwrapper = new CGCSDKWrapper();
 			bool available = false;
-			GCSDKErrorCode result = cgcsdkwrapper.IsAvailableGCRDevice(in_TargetFolder.GcrFilePath, in_DriverName, ref available);
+			GCSDKErrorCode result = cgcsdkwrapper.IsAvailableGCRDevice(in_printData.GcrFilePath, in_DriverName, ref available);
 			if (result == GCSDKErrorCode.GCSDK_NO_ERR)
 			{
 				if (available)
@@ -720,7 +720,7 @@ namespace GCEPS
 		/// there, it shows the overwrite dialog modally from this worker thread at the stored
 		/// window bounds. Cancel returns PREPRINT_CANCEL; anything else allows the overwrite.
 		/// </summary>
-		private PrePrintErrorCode OutputToFile(int in_index, CPrintData in_TargetFolder)
+		private PrePrintErrorCode OutputToFile(int in_index, CPrintData in_printData)
 		{
 			if (!Directory.Exists(this.m_OutPutPrnPath))
 			{
@@ -733,10 +733,10 @@ namespace GCEPS
 					throw new Exception();
 				}
 			}
-			if (File.Exists(in_TargetFolder.PrnFilePath))
+			if (File.Exists(in_printData.PrnFilePath))
 			{
 				FormFileOverlap formFileOverlap = new FormFileOverlap();
-				formFileOverlap.m_PrnFilePath = in_TargetFolder.PrnFilePath;
+				formFileOverlap.m_PrnFilePath = in_printData.PrnFilePath;
 				formFileOverlap.m_Left = this.m_Left;
 				formFileOverlap.m_Top = this.m_Top;
 				formFileOverlap.m_Width = this.m_Width;
@@ -757,7 +757,7 @@ namespace GCEPS
 		/// counts as ready. -1 is reported as offline, and every other value, such as 0 or 5, as a
 		/// printer error. A failed status query throws.
 		/// </summary>
-		private PrePrintErrorCode OutputToPrinter(int in_index, CPrintData in_TargetFolder, string in_PrinterName)
+		private PrePrintErrorCode OutputToPrinter(int in_index, CPrintData in_printData, string in_PrinterName)
 		{
 			CGCSDKWrapper cgcsdkwrapper = new CGCSDKWrapper();
 			int status = 0;
