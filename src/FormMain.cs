@@ -118,7 +118,7 @@ namespace GCEPS
 		/// </summary>
 		public string		sPRNSCF2000											= null;
 		public string		sPRNSCF2100											= null;
-		public string		sNo_garmentcreator_err										= null;
+		public string		sNo_garmentcreator_err								= null;
 		public string		sNo_printer_err										= null;
 		public string		sUnexpected_err										= null;
 		public string		sPrinterlist_err									= null;
